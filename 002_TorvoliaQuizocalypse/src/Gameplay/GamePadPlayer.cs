@@ -160,7 +160,7 @@ namespace Torvolia.Quizocalypse.Gameplay
 
         public bool IsHit(Buttons button)
         {
-            return  IsHit(button, BufferMode.Buffered);
+            return  IsHit(button, BufferMode.Bufferd);
         }
         public bool IsHit(Buttons button,BufferMode mode)
         {

@@ -155,7 +155,7 @@ namespace Torvolia.Quizocalypse.Gameplay
                     return;
                 }
 
-                if (value == PartyScreenMode.Question)
+                if (value == PartyScreenMode.Normal)
                 {
                     _Console.Enabled = true;
                     TopAnimation.Play();

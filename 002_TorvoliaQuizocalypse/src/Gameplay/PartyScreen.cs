@@ -34,7 +34,7 @@ namespace Torvolia.Quizocalypse.Gameplay
 
                 // Players 1 and 4 sit 20 higher than 2 and 3 in question mode; final score lines
                 // all four up at -50.
-                if (value == PartyScreenMode.Question)
+                if (value == PartyScreenMode.Normal)
                 {
                     _player1.LocalPosition = new Vector2(96, -70);
                     _player2.LocalPosition = new Vector2(356, -50);

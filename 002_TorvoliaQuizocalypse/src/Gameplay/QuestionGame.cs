@@ -979,13 +979,13 @@ namespace Torvolia.Quizocalypse.Gameplay
             _AnalogieDisplay.Enabled = false;
             switch (_ActiveQuestion.QuestionMode)
             {
-                case QuestionMode.MultibleChoice:
+                case QuestionMode.MultibleChoise:
                     _MultibleChoiceDisplay.Enabled = true;
                     _MultibleChoiceDisplay.Question = _ActiveQuestion;
                     _ActiveQuestionDisplay = _MultibleChoiceDisplay;
                     break;
 
-                case QuestionMode.Analosies:
+                case QuestionMode.HitTheWord:
                     _AnalogieDisplay.Enabled = true;
                     _AnalogieDisplay.Question = _ActiveQuestion;
                     _ActiveQuestionDisplay = _AnalogieDisplay;
@@ -1309,7 +1309,7 @@ namespace Torvolia.Quizocalypse.Gameplay
             #region test
             // An analogy question goes back to showing answers once its display reports it has
             // finished.
-            if (_ActiveQuestion.QuestionMode == QuestionMode.Analosies && _ActiveQuestionDisplay.IsFinished)
+            if (_ActiveQuestion.QuestionMode == QuestionMode.HitTheWord && _ActiveQuestionDisplay.IsFinished)
             {
                 SetState(GameStatus.ShowAnswers, gameTime.TotalGameTime);
             }
@@ -1511,7 +1511,7 @@ namespace Torvolia.Quizocalypse.Gameplay
             foreach (PlayingPlayer p in _Players)
             {
                 scoreTmp = 0;
-                if (_ActiveQuestion.QuestionMode == QuestionMode.MultibleChoice)
+                if (_ActiveQuestion.QuestionMode == QuestionMode.MultibleChoise)
                 {
 
                     // AnswerTime is only set when an answer is accepted, so a positive time marks

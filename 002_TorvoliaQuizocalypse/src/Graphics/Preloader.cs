@@ -5,6 +5,14 @@ namespace Torvolia.Quizocalypse.Graphics
 {
     public partial class Preloader
     {
+        /// <summary>
+        /// Marks a type whose public static Preload(ContentManager) and Unload() are called by
+        /// Preload and Unload.
+        /// </summary>
+        public interface IPerload
+        {
+        }
+
         static bool _IsLoaded;
         public static bool IsLoaded
         {

@@ -139,7 +139,7 @@ namespace Torvolia.Quizocalypse.Input
         {
             // Reports a press by any of the four pads, read from the buffered state of the last
             // Update.
-            return IsPressed(button, BufferMode.UseBuffer);
+            return IsPressed(button, BufferMode.Bufferd);
         }
         /// <summary>
         /// Returns <code>true</code> if a button is pressed
@@ -166,7 +166,7 @@ namespace Torvolia.Quizocalypse.Input
         public bool IsPressed(Buttons button, out PlayerIndex player)
         {
             // When several pads press the button, the lowest player index is reported.
-            return IsPressed(button, out player, BufferMode.UseBuffer);
+            return IsPressed(button, out player, BufferMode.Bufferd);
         }
 
 
@@ -216,7 +216,7 @@ namespace Torvolia.Quizocalypse.Input
         {
             // Uses the state captured by the last Update, so repeated calls within one frame
             // agree.
-            return IsPressed(button, player, BufferMode.UseBuffer);
+            return IsPressed(button, player, BufferMode.Bufferd);
         }
         /// <summary>
         /// Returns <code>true</code> button is pressed
@@ -227,9 +227,9 @@ namespace Torvolia.Quizocalypse.Input
         /// <returns></returns>
         public bool IsPressed(Buttons button, PlayerIndex player, BufferMode mode)
         {
-            // Any mode other than UseBuffer reads the pad live, which can differ from what Update
+            // Any mode other than Bufferd reads the pad live, which can differ from what Update
             // captured earlier in the same frame.
-            if (mode == BufferMode.UseBuffer)
+            if (mode == BufferMode.Bufferd)
                 return _CurrentState[(int)player].IsButtonDown(button);
             else
                 return GamePad.GetState(player).IsButtonDown(button);
@@ -248,7 +248,7 @@ namespace Torvolia.Quizocalypse.Input
         public bool IsHit(Buttons button)
         {
             // Fires for one frame only: the frame in which some pad went from up to down.
-            return IsHit(button, BufferMode.UseBuffer);
+            return IsHit(button, BufferMode.Bufferd);
         }
         /// <summary>
         /// Returns <code>true</code> if a button is hit
@@ -275,7 +275,7 @@ namespace Torvolia.Quizocalypse.Input
         public bool IsHit(Buttons button, out PlayerIndex player)
         {
             // When several pads press in the same frame, the lowest player index is reported.
-            return IsHit(button, out player, BufferMode.UseBuffer);
+            return IsHit(button, out player, BufferMode.Bufferd);
         }
 
 
@@ -323,7 +323,7 @@ namespace Torvolia.Quizocalypse.Input
         public bool IsHit(Buttons button, PlayerIndex player)
         {
             // Compares the last two buffered frames for this player.
-            return IsHit(button, player, BufferMode.UseBuffer);
+            return IsHit(button, player, BufferMode.Bufferd);
         }
         /// <summary>
         /// Returns <code>true</code> if button is pressed but is not pressed in the buffer
@@ -338,7 +338,7 @@ namespace Torvolia.Quizocalypse.Input
             // therefore compares a fresh read with the frame captured before the last Update.
             GamePadState last = _LastState[(int)player];
             GamePadState current;
-            if (mode == BufferMode.UseBuffer)
+            if (mode == BufferMode.Bufferd)
                 current = _CurrentState[(int)player];
             else
                 current = GamePad.GetState(player);
@@ -359,7 +359,7 @@ namespace Torvolia.Quizocalypse.Input
         public bool IsReleased(Buttons button,PlayerIndex player)
         {
             // Fires for one frame only: the frame in which the button went from down to up.
-            return IsReleased(button,player, BufferMode.UseBuffer);
+            return IsReleased(button,player, BufferMode.Bufferd);
         }
         /// <summary>
         /// Returns <code>true</code> one button for player is not longer pressed when it hase been before
@@ -373,7 +373,7 @@ namespace Torvolia.Quizocalypse.Input
             // As with IsHit, the previous state always comes from the buffer, whatever the mode.
             GamePadState last = _LastState[(int)player];
             GamePadState current;
-            if (mode == BufferMode.UseBuffer)
+            if (mode == BufferMode.Bufferd)
                 current = _CurrentState[(int)player];
             else
                 current = GamePad.GetState(player);
