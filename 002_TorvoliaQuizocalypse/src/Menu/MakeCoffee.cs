@@ -254,8 +254,8 @@ namespace Torvolia.Quizocalypse.Menu
                 {
                     _Sound.Play("fx_make_coffe_button_release");
                 }
-                _HandPush.IsReverse = true;
                 _HandPush.Reset();
+                _HandPush.IsReverse = true;
                 _HandPush.Play();
                 _CoinAnim.Reset();
             }

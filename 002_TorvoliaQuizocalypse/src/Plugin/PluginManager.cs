@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 
@@ -24,8 +25,17 @@ namespace Torvolia.Quizocalypse.Plugin
             UnloadAllPlugins();
             base.Dispose(disposing);
         }
+        /// <summary>
+        /// Hands every assembly in the Plugins folder beside the program to LoadPluginFromAssambly;
+        /// without that folder nothing is loaded.
+        /// </summary>
         private void LoadAllPlugins() 
         {
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins");
+            if (!Directory.Exists(folder))
+                return;
+            foreach (string file in Directory.GetFiles(folder, "*.dll"))
+                LoadPluginFromAssambly(Assembly.LoadFrom(file));
         }
         private void LoadPluginFromAssambly(Assembly asm)
         {
