@@ -22,10 +22,18 @@ namespace Microsoft.Xna.Framework
 
     public class GameTime
     {
-        public TimeSpan ElapsedGameTime { get; internal set; }
-        public TimeSpan TotalGameTime { get; internal set; }
-        public TimeSpan ElapsedRealTime { get; internal set; }
-        public TimeSpan TotalRealTime { get; internal set; }
+        public TimeSpan ElapsedGameTime { get; private set; }
+        public TimeSpan TotalGameTime { get; private set; }
+        public TimeSpan ElapsedRealTime { get; private set; }
+        public TimeSpan TotalRealTime { get; private set; }
+
+        public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime)
+        {
+            TotalRealTime = totalRealTime;
+            ElapsedRealTime = elapsedRealTime;
+            TotalGameTime = totalGameTime;
+            ElapsedGameTime = elapsedGameTime;
+        }
     }
 
     public class GameServiceContainer : IServiceProvider
@@ -208,16 +216,13 @@ namespace Microsoft.Xna.Framework
                     GraphicsDeviceManager.PreferredBackBufferHeight);
             Initialize();
 
-            GameTime time = new GameTime();
+            GameTime time = new GameTime(TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero);
             Stopwatch clock = Stopwatch.StartNew();
             GamePad.Device.Start();
             while (!_ExitRequested && GamePad.Device.Poll())
             {
-                time.ElapsedGameTime = FrameTime;
-                time.TotalGameTime += FrameTime;
-                time.ElapsedRealTime = clock.Elapsed - time.TotalRealTime;
-                time.TotalRealTime = clock.Elapsed;
-
+                TimeSpan now = clock.Elapsed;
+                time = new GameTime(now, now - time.TotalRealTime, time.TotalGameTime + FrameTime, FrameTime);
                 Update(time);
                 if (_ExitRequested)
                     break;
