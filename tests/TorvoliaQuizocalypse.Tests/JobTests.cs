@@ -261,6 +261,16 @@ namespace TorvoliaQuizocalypse.Tests
         }
 
         [Fact]
+        public void CheatCodeWithAWrongButtonInItDoesNothing()
+        {
+            using (GameProcess game = new GameProcess())
+            {
+                game.Send("DPadUp\nDPadUp\nDPadDown\nX\nDPadDown\nDPadLeft\nDPadRight\nDPadLeft\nDPadRight\nA\nB");
+                Assert.StartsWith("sprite Textures/Gui/studio_background at (0, 0)", game.Screen());
+            }
+        }
+
+        [Fact]
         public void QuitInTheMainMenuEndsTheProgram()
         {
             using (GameProcess game = new GameProcess())
