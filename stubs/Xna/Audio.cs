@@ -48,7 +48,6 @@ namespace Microsoft.Xna.Framework.Audio
     {
         public string Name { get; private set; }
         public bool IsPlaying { get; private set; }
-        public bool IsPaused { get; private set; }
 
         internal Cue(string name)
         {
@@ -60,15 +59,16 @@ namespace Microsoft.Xna.Framework.Audio
             IsPlaying = true;
         }
 
+        /// <summary>
+        /// A silent cue has nothing to hold; it stays playing until Stop.
+        /// </summary>
         public void Pause()
         {
-            IsPaused = true;
         }
 
         public void Stop(AudioStopOptions options)
         {
             IsPlaying = false;
-            IsPaused = false;
         }
     }
 

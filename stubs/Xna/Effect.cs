@@ -7,17 +7,18 @@ namespace Microsoft.Xna.Framework.Graphics
 {
     public class EffectParameter
     {
-        public string Name { get; private set; }
-        public object Value { get; private set; }
+        internal string Name { get; private set; }
 
         internal EffectParameter(string name)
         {
             Name = name;
         }
 
+        /// <summary>
+        /// Nothing is shaded here, so the value goes nowhere.
+        /// </summary>
         public void SetValue(float value)
         {
-            Value = value;
         }
     }
 
@@ -46,13 +47,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class EffectPass
     {
-        public string Name { get; private set; }
-
-        internal EffectPass(string name)
-        {
-            Name = name;
-        }
-
         public void Begin()
         {
         }
@@ -64,12 +58,10 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class EffectTechnique
     {
-        public string Name { get; private set; }
         public List<EffectPass> Passes { get; private set; }
 
-        internal EffectTechnique(string name)
+        internal EffectTechnique()
         {
-            Name = name;
             Passes = new List<EffectPass>();
         }
     }
@@ -111,9 +103,9 @@ namespace Microsoft.Xna.Framework.Graphics
                 Parameters.Add(new EffectParameter(match.Groups[1].Value));
             foreach (Match match in Technique.Matches(source))
             {
-                EffectTechnique technique = new EffectTechnique(match.Groups[1].Value);
+                EffectTechnique technique = new EffectTechnique();
                 foreach (Match pass in Pass.Matches(match.Groups[2].Value))
-                    technique.Passes.Add(new EffectPass(pass.Groups[1].Value));
+                    technique.Passes.Add(new EffectPass());
                 if (CurrentTechnique == null)
                     CurrentTechnique = technique;
             }

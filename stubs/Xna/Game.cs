@@ -149,10 +149,6 @@ namespace Microsoft.Xna.Framework
         protected virtual void LoadContent()
         {
         }
-
-        protected virtual void UnloadContent()
-        {
-        }
     }
 
     public class GraphicsDeviceManager
