@@ -148,7 +148,7 @@ namespace Torvolia.Quizocalypse.Gameplay
             get { return _Mode; }
             set
             {
-                // Setting the same mode again does nothing, so the first Question set is skipped
+                // Setting the same mode again does nothing, so the first Normal set is skipped
                 // while _Mode still holds its default.
                 if (_Mode == value)
                 {
