@@ -116,17 +116,15 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
+    /// <summary>
+    /// Vertices go to a device that draws no pixels, so nothing of them is kept.
+    /// </summary>
     public struct VertexPositionColor
     {
         public static readonly VertexElement[] VertexElements = new VertexElement[2];
 
-        public Vector3 Position;
-        public Color Color;
-
         public VertexPositionColor(Vector3 position, Color color)
         {
-            Position = position;
-            Color = color;
         }
     }
 
