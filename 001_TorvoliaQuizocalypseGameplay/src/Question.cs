@@ -60,8 +60,8 @@ namespace Torvolia.Quizocalypse.Gameplay
         public void CalcDisplayTime()
         {
             // 5 seconds plus up to 5.5 more, linear in length and capped at 200 characters. For
-            // example, 100 characters gives 5 + 2.75 = 7.75. It also refreshes the answer times,
-            // so a null QuestionText or null answer text throws.
+            // example, 100 characters gives 5 + 2.75 = 7.75. Only a multiple-choice question has
+            // answer times to refresh; a null QuestionText, or a null answer text there, throws.
             float length = Convert.ToSingle(QuestionText.Length);
             if (length > 200)
             {
@@ -69,7 +69,8 @@ namespace Torvolia.Quizocalypse.Gameplay
 
             }
             this.DisplayTime = 5 + (length / 200 * 5.5f);
-            MultibleChoiseAnswers.RefreshAnswerTime();
+            if (QuestionMode == Gameplay.QuestionMode.MultibleChoise)
+                MultibleChoiseAnswers.RefreshAnswerTime();
         }
     }
 }

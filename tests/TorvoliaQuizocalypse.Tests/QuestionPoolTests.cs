@@ -68,6 +68,16 @@ namespace TorvoliaQuizocalypse.Tests
         }
 
         [Fact]
+        public void PoolDrawsAHitTheWordQuestionThatHasNoMultipleChoiceAnswers()
+        {
+            QuestionPool pool = new QuestionPool();
+            pool.Add(pool.GetAnalogieTest());
+            Question question = pool.GetNextQuestion();
+            Assert.Equal(QuestionMode.HitTheWord, question.QuestionMode);
+            Assert.Equal(5 + 13 / 200f * 5.5f, question.DisplayTime, 3);
+        }
+
+        [Fact]
         public void DisplayAndAnswerTimesGrowWithTextLengthUpTo200Characters()
         {
             Question question = NewQuestion("t");
