@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Torvolia.Quizocalypse;
 using Torvolia.Quizocalypse.Animation;
+using Torvolia.Quizocalypse.Gameplay;
 using Torvolia.Quizocalypse.Graphics;
+using Torvolia.Quizocalypse.Gui;
+using Torvolia.Quizocalypse.Utility;
 using Xunit;
 
 namespace TorvoliaQuizocalypse.Tests
@@ -75,6 +79,25 @@ namespace TorvoliaQuizocalypse.Tests
             once.Play();
             Assert.True(once.Active);
             Assert.Equal(0f, once.CurrentTime);
+        }
+
+        [Fact]
+        public void FlashPlayedAgainWhileRunningReturnsToTheElementsOwnColor()
+        {
+            new AnimationManager(new Game());
+            ScreenElement element = new ScreenElement();
+            FlashColorAnimation flash = new FlashColorAnimation(1.0f);
+            flash.Element = element;
+            flash.FleshColor = Color.Red;
+            flash.Play();
+            AnimationManager.Instance.Update(Elapsed(0.25));
+            Assert.NotEqual(Color.White, element.LocalColor);
+
+            flash.Play();
+            AnimationManager.Instance.Update(Elapsed(0.5));
+            AnimationManager.Instance.Update(Elapsed(0.5));
+            Assert.False(flash.Active);
+            Assert.Equal(Color.White, element.LocalColor);
         }
 
         [Fact]

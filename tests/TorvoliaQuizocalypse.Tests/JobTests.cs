@@ -122,6 +122,10 @@ namespace TorvoliaQuizocalypse.Tests
                 game.Send("wait 0.2\nA\nwait 0.2");
                 Assert.Contains("sprite Textures/Zombies/ZombieBlue at (380, 170)", game.Screen());
                 game.Send("A\nwait 1.5\nA");
+                Func<string, int> idleFrame = screen => int.Parse(Regex.Match(screen, "blue_idle(\\d+) ").Groups[1].Value);
+                int frame = idleFrame(game.Screen());
+                game.Send("wait 1");
+                Assert.InRange((idleFrame(game.Screen()) - frame + 30) % 30, 5, 6);
 
                 HashSet<Question> asked = new HashSet<Question>();
                 Question question = null;

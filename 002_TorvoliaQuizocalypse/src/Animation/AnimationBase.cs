@@ -98,9 +98,11 @@ namespace Torvolia.Quizocalypse.Animation
                 // clears itself.
                 if (!IsLooped || StopOnEnd)
                 {
+                    // The time is clamped before the stop is raised, so a stop handler that
+                    // plays the animation again restarts it from 0.
                     StopOnEnd = false;
-                    Active = false;
                     _CurrentTime = 1.0f;
+                    Active = false;
                 }
                 else
                     _CurrentTime -= 1.0f;

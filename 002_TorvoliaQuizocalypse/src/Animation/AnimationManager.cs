@@ -40,9 +40,13 @@ namespace Torvolia.Quizocalypse.Animation
       }
 
 
+      /// <summary>
+      /// An animation is kept once: adding it again must not animate it twice a frame.
+      /// </summary>
       public void AddAnimation(IAnimation anim)
       {
-          _Animations.Add(anim);
+          if (!_Animations.Contains(anim))
+              _Animations.Add(anim);
       }
 
       public void RemoveAnimation(IAnimation anim)

@@ -340,8 +340,8 @@ namespace Torvolia.Quizocalypse.Animation
         }
 
         /// <summary>
-        /// With Imidiate the switch happens now; otherwise the active sequence finishes its run and
-        /// the queued name is played from OnStop.
+        /// With Imidiate, or when no sequence is running, the switch happens now; otherwise the
+        /// active sequence finishes its run and the queued name is played from OnStop.
         /// </summary>
         public void Play(String Name, Boolean Imidiate)
         {
@@ -373,7 +373,7 @@ namespace Torvolia.Quizocalypse.Animation
             if (!_Sequences.ContainsKey(Name))
                 return;
 
-            if (Imidiate || null == _Active)
+            if (Imidiate || null == _Active || !_Active.Active)
             {
                 _NextAnim = "";
                 _Active = _Sequences[Name];

@@ -30,10 +30,10 @@ namespace Torvolia.Quizocalypse.Animation
 
         public override void Play()
         {
-            if (Element != null)
+            if (Element != null && !Active)
             {
                 // The starting color is captured at play time so the flash returns to it, and not
-                // to a color left over from an earlier flash.
+                // to a color left over from an earlier flash; a flash still running keeps it.
                 _ElementColor = Element.LocalColor;
             }
             base.Play();
