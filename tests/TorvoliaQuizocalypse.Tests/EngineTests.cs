@@ -41,13 +41,36 @@ namespace TorvoliaQuizocalypse.Tests
             parent.LocalRotation = (float)(Math.PI / 2);
             Assert.Equal(90f, child.WorldPosition.X, 3);
             Assert.Equal(70f, child.WorldPosition.Y, 3);
+            child.LocalRotation = -(float)(Math.PI / 2);
+            Assert.Equal(90f, child.WorldPosition.X, 3);
+            Assert.Equal(70f, child.WorldPosition.Y, 3);
 
             parent.LocalAlpha = 155;
             child.LocalColor = new Color(10, 20, 30, 200);
             Assert.Equal(new Color(10, 20, 30, 100), child.WorldColor);
+            child.LocalAlpha = 155;
+            Assert.Equal(55, child.WorldColor.A);
 
             parent.Remove(child);
             Assert.Equal(new Vector2(10, 5), child.WorldPosition);
+        }
+
+        [Fact]
+        public void ElementMovedToAnotherParentTakesItsChildrenAlong()
+        {
+            ScreenElement first = new ScreenElement();
+            ScreenElement second = new ScreenElement();
+            ScreenElement child = new ScreenElement();
+            ScreenElement grandchild = new ScreenElement();
+            first.LocalPosition = new Vector2(100, 0);
+            second.LocalPosition = new Vector2(0, 200);
+            grandchild.LocalPosition = new Vector2(1, 1);
+            first.Add(child);
+            child.Add(grandchild);
+            Assert.Equal(new Vector2(101, 1), grandchild.WorldPosition);
+
+            second.Add(child);
+            Assert.Equal(new Vector2(1, 201), grandchild.WorldPosition);
         }
 
         [Fact]

@@ -32,7 +32,7 @@ namespace Torvolia.Quizocalypse.Graphics
             this.Position -= this.Pivot;
             // Only the parent's rotation turns the offset; the child's own rotation is just summed
             // into Rotation.
-            if (this.Rotation != 0)
+            if (ParentWorld.Rotation != 0)
             {
                 float x = Convert.ToSingle(Math.Sin((double)(ParentWorld.Rotation)));
                 float y = Convert.ToSingle(Math.Cos((double)(ParentWorld.Rotation)));
@@ -47,7 +47,7 @@ namespace Torvolia.Quizocalypse.Graphics
             this.Position = this.Position + ParentWorld.Position;
 
 
-            if (ParentWorld.Color.A == Local.Color.A)
+            if (ParentWorld.Color.A == 255)
             {
                 this.Color = Local.Color;
             }

@@ -360,11 +360,9 @@ namespace Torvolia.Quizocalypse.Graphics
             if (StartRTT)
                 gm.StartRenderToTexture();
             Draw(gm);
-            if (_Childs == null)
-                return;
             // Children are sorted ascending by DrawOrder, so higher values draw later and appear
             // on top. The flag is not cleared here, so sorting repeats on every draw once set.
-            if (RequreSort)
+            if (RequreSort && _Childs != null)
                 _Childs.Sort((left, rigth) => left.DrawOrder.CompareTo(rigth.DrawOrder));
             foreach (ScreenElement s in this)
                 s.CallDraw(gm);
@@ -434,12 +432,12 @@ namespace Torvolia.Quizocalypse.Graphics
 
             this.RequreSort = true;
 
-            element._WorldIsValid = false;
+            element.WorldInvalid();
             element.UpdateWorldPos();
         }
 
         /// <summary>
-        /// Detaches every child but leaves their cached world locations as they were.
+        /// Detaches every child; their world locations fall back to their local ones.
         /// </summary>
         public void Clear()
         {
@@ -447,7 +445,10 @@ namespace Torvolia.Quizocalypse.Graphics
                 return;
 
             foreach (ScreenElement e in _Childs)
+            {
                 e._Parent = null;
+                e.WorldInvalid();
+            }
 
             _Childs.Clear();
         }
@@ -487,7 +488,7 @@ namespace Torvolia.Quizocalypse.Graphics
 
         /// <summary>
         /// The removed element's world location falls back to its local one, matching a parentless
-        /// root.
+        /// root, and its descendants' follow.
         /// </summary>
         public bool Remove(ScreenElement element)
         {
@@ -500,6 +501,7 @@ namespace Torvolia.Quizocalypse.Graphics
 
 
             element._WorldLocation = element._LocalLocation;
+            element.WorldInvalid();
 
             return _Childs.Remove(element);
         }
@@ -545,28 +547,31 @@ namespace Torvolia.Quizocalypse.Graphics
         #region IList<ScreenElement> Members
 
         /// <summary>
-        /// With no child list this throws instead of returning -1 as List.IndexOf would.
+        /// With no child list nothing is found: -1, as List.IndexOf gives.
         /// </summary>
         public int IndexOf(ScreenElement item)
         {
             if (_Childs == null)
-                throw new ArgumentOutOfRangeException();
+                return -1;
 
             return _Childs.IndexOf(item);
         }
 
         /// <summary>
-        /// Unlike Add, this neither detaches the element from a previous parent nor invalidates its
-        /// world location.
+        /// Like Add, this detaches the element from a previous parent and invalidates its world
+        /// location.
         /// </summary>
         public void Insert(int index, ScreenElement element)
         {
             if (_Childs == null)
                 _Childs = new List<ScreenElement>();
 
+            if (element.Parent != null)
+                element.Parent.Remove(element);
             element._Parent = this;
             _Childs.Insert(index, element);
             this.RequreSort = true;
+            element.WorldInvalid();
         }
 
         public void RemoveAt(int index)
@@ -575,7 +580,10 @@ namespace Torvolia.Quizocalypse.Graphics
                 return;
 
             if (_Childs[index] != null)
+            {
                 _Childs[index]._Parent = null;
+                _Childs[index].WorldInvalid();
+            }
 
             _Childs.RemoveAt(index);
             this.RequreSort = true;
@@ -594,12 +602,16 @@ namespace Torvolia.Quizocalypse.Graphics
                 if (_Childs == null)
                     _Childs = new List<ScreenElement>();
 
-                // The replaced child keeps its parent reference to this element.
-                if (value._Parent != this)
-                    value._Parent = this;
+                // The replaced child is detached, and the new one leaves its previous parent.
+                _Childs[index]._Parent = null;
+                _Childs[index].WorldInvalid();
+                if (value._Parent != null && value._Parent != this)
+                    value._Parent.Remove(value);
+                value._Parent = this;
                 RequreSort = true;
 
                 _Childs[index] = value;
+                value.WorldInvalid();
             }
         }
 
