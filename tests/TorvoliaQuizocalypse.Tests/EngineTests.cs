@@ -124,6 +124,23 @@ namespace TorvoliaQuizocalypse.Tests
         }
 
         [Fact]
+        public void AnswerTakesOnlyTheIndexes1To4()
+        {
+            using (new Quizocalypse())
+            {
+                Question question = new Question();
+                question.MultibleChoiseAnswers.AnswerTwo = "b";
+                DisplayAnswer answer = new DisplayAnswer(0);
+                answer.Question = question;
+                answer.AnswerIndex = 2;
+                Assert.Equal("Answer b", answer.ToString());
+
+                Assert.Throws<ArgumentOutOfRangeException>(() => answer.AnswerIndex = 5);
+                Assert.Equal(2, answer.AnswerIndex);
+            }
+        }
+
+        [Fact]
         public void CharacterPlaysAQueuedSequenceAfterTheActiveOneEndsThenItsDefault()
         {
             using (Quizocalypse game = new Quizocalypse())

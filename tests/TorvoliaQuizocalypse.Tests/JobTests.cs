@@ -142,6 +142,7 @@ namespace TorvoliaQuizocalypse.Tests
                     Screen.AssertScored(question, weight, points);
                     total += points;
                     Assert.Contains("token_score_standings_place1", scored);
+                    Assert.Contains("sprite Textures/Gui/token_score_standings_place1 at (150, ", scored);
                     game.Send("A");
                 }
 

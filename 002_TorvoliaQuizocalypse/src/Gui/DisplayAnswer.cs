@@ -89,7 +89,7 @@ namespace Torvolia.Quizocalypse.Gui
             {
                 // Intended answer indices are 1 to 4. Index 1 maps to AnswerOne and the Y icon, 2
                 // to X, 3 to B, and 4 to A.
-                if(_AnswerIndex>4 || _AnswerIndex<1)
+                if(value>4 || value<1)
                     throw new ArgumentOutOfRangeException(string.Format("can onely handle question indext from 0 to 3 you tryed {0}", value));
                 _AnswerIndex = value;
                 UpdateAnswer();

@@ -77,7 +77,7 @@ namespace Torvolia.Quizocalypse.Gui
                     return;
                 }
 
-                _ScorePosSprite.Enabled = false;
+                _ScorePosSprite.Enabled = true;
                 _ScorePosSprite.Texture = string.Format("Textures/Gui/token_score_standings_place{0}", value);
             }
         }
