@@ -74,6 +74,14 @@ namespace TorvoliaQuizocalypse.Tests
         }
 
         [Fact]
+        public void RectangleHelpersPlaceTheRectangleByTheirArguments()
+        {
+            Rectangle r = new Rectangle(100, 50, 40, 20);
+            Assert.Equal(new Rectangle(10, 20, 20, 20), r.FromLTRB(10, 20, 30, 40));
+            Assert.Equal(new Rectangle(480, 350, 40, 20), r.CenterRectangle(500, 360));
+        }
+
+        [Fact]
         public void AnimationStopsAtItsEndLoopsOrBouncesBack()
         {
             Game game = new Game();

@@ -285,7 +285,7 @@ namespace Torvolia.Quizocalypse.Utility
         /// <returns>A copy of the <code>Rectangle</code>.</returns>
         public static Rectangle FromLTRB(this Rectangle src, float left, float top, float right, float bottom)
         {
-            return new Rectangle(src.X, src.Y, src.Right - src.X, src.Bottom - src.Y);
+            return new Rectangle((int)left, (int)top, (int)(right - left), (int)(bottom - top));
         }
 
         /// <summary>
@@ -315,7 +315,7 @@ namespace Torvolia.Quizocalypse.Utility
         /// <returns>The new Rectangle</returns>
         public static Rectangle CenterRectangle(this Rectangle r, int x, int y)
         {
-            return new Rectangle(x - r.Center.X, y - r.Center.Y, r.Width, r.Height);
+            return new Rectangle(x - (r.Center.X - r.X), y - (r.Center.Y - r.Y), r.Width, r.Height);
         }
         /// <summary>
         /// Gets a service from a service GameCamponet provider.
