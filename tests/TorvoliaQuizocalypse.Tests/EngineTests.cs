@@ -149,6 +149,29 @@ namespace TorvoliaQuizocalypse.Tests
         }
 
         [Fact]
+        public void StorageThatCannotOpenItsContainerReportsTheFailure()
+        {
+            string saves = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            string folder = Directory.CreateTempSubdirectory("quizocalypse").FullName;
+            File.WriteAllText(Path.Combine(folder, "SavedGames"), "");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+            try
+            {
+                StorageManager storage = new StorageManager(new Game());
+                List<StorageRequestStatus> statuses = new List<StorageRequestStatus>();
+                storage.StatusChange += (sender, e) => statuses.Add(e.Status);
+                Assert.Null(storage.GetStarageContainer());
+                Assert.Equal(new[] { StorageRequestStatus.Faild }, statuses);
+                Assert.False(storage.RequestRunning);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", saves);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void CharacterPlaysAQueuedSequenceAfterTheActiveOneEndsThenItsDefault()
         {
             using (Quizocalypse game = new Quizocalypse())

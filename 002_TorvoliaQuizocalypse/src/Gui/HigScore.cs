@@ -210,27 +210,28 @@ namespace Torvolia.Quizocalypse.Gui
                     return;
                 
                 
-                System.Xml.XmlTextReader reader =
-                        new System.Xml.XmlTextReader(FileName);
-                reader.XmlResolver = null;
-
-                reader.ReadToDescendant("score");
-                while (reader.LocalName == "score" && reader.IsStartElement())
+                using (System.Xml.XmlTextReader reader =
+                        new System.Xml.XmlTextReader(FileName))
                 {
-                    Score sc = new Score();
-                    sc.Points = 
-                            int.Parse(reader.GetAttribute("points"),
-                            System.Globalization.CultureInfo.InvariantCulture);
-                    string id = reader.GetAttribute("id");
-                    if (id == null)
-                        sc.Id = System.Guid.NewGuid();
-                    else
-                        sc.Id = new Guid(id);
-                    sc.Name = reader.ReadElementString();
-                    if (Contains(sc.Id) == false)
-                        Scores.Add(sc);
+                    reader.XmlResolver = null;
+
+                    reader.ReadToDescendant("score");
+                    while (reader.LocalName == "score" && reader.IsStartElement())
+                    {
+                        Score sc = new Score();
+                        sc.Points = 
+                                int.Parse(reader.GetAttribute("points"),
+                                System.Globalization.CultureInfo.InvariantCulture);
+                        string id = reader.GetAttribute("id");
+                        if (id == null)
+                            sc.Id = System.Guid.NewGuid();
+                        else
+                            sc.Id = new Guid(id);
+                        sc.Name = reader.ReadElementString();
+                        if (Contains(sc.Id) == false)
+                            Scores.Add(sc);
+                    }
                 }
-                reader.Close();
                 IsLoaded = true;
                 Sort();
                 TrimScores();
@@ -263,21 +264,21 @@ namespace Torvolia.Quizocalypse.Gui
                     System.IO.File.Delete(FilaName);          
           
                 
-                System.Xml.XmlTextWriter writer =
-                        new System.Xml.XmlTextWriter(FilaName, System.Text.Encoding.UTF8);
-
-                writer.WriteStartElement("higscore");
-                foreach (Score sc in Scores)
+                using (System.Xml.XmlTextWriter writer =
+                        new System.Xml.XmlTextWriter(FilaName, System.Text.Encoding.UTF8))
                 {
-                    writer.WriteStartElement("score");
-                    writer.WriteAttributeString("points",
-                        sc.Points.ToString(System.Globalization.CultureInfo.InvariantCulture));
-                    writer.WriteAttributeString("id", sc.Id.ToString());
-                    writer.WriteString(sc.Name);
+                    writer.WriteStartElement("higscore");
+                    foreach (Score sc in Scores)
+                    {
+                        writer.WriteStartElement("score");
+                        writer.WriteAttributeString("points",
+                            sc.Points.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                        writer.WriteAttributeString("id", sc.Id.ToString());
+                        writer.WriteString(sc.Name);
+                        writer.WriteEndElement();
+                    }
                     writer.WriteEndElement();
                 }
-                writer.WriteEndElement();
-                writer.Close();
 
             }
             catch (Exception e)

@@ -95,6 +95,7 @@ namespace Torvolia.Quizocalypse.Utility
                      {
                          // Any previous container is disposed before a new one is opened.
                          _Storage.Dispose();
+                         _Storage = null;
                      }
                      if (null != _Dev && _Dev.IsConnected)
                      {
@@ -111,6 +112,7 @@ namespace Torvolia.Quizocalypse.Utility
              }
              catch (Exception)
              {
+                 FireStatusChange(StorageRequestStatus.Faild);
              }
                // Cleared even after a failure, so the next GetStarageContainer call can show the
                // selector again.
