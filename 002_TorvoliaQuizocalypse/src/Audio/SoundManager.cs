@@ -70,14 +70,14 @@ namespace Torvolia.Quizocalypse.Audio
             // null.
             if (_FrameCheck.Contains(Name))
                 return null;
-            Cue cue = _SoundBank.GetCue(Name);
-
-            if (cue == null)
-                return cue;
             // A single-instance cue that is still playing is returned as is instead of being
             // started again.
             if (OnelyOneSound && _CueList.ContainsKey(Name))
                 return _CueList[Name];
+            Cue cue = _SoundBank.GetCue(Name);
+
+            if (cue == null)
+                return cue;
 
             if (AudioEnabled && SoundEnabled)
                 cue.Play();

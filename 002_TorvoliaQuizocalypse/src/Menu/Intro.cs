@@ -113,8 +113,10 @@ namespace Torvolia.Quizocalypse.Menu
             }
             else if (_IntroTime > 3.5f)
             {
-                // This runs every frame while the time is between 3.5 and 4.2, so the sounds and
-                // the reset are issued again each frame.
+                // Runs once, on the frame that shows the main menu; until 4.2 nothing more is
+                // started.
+                if (Quizocalypse.Instance.MainMenu.Enabled)
+                    return;
                 _Wind.Stop(AudioStopOptions.AsAuthored);
                 _Logo.Enabled = false;
                 Quizocalypse.Instance.MainMenu.Enabled = true;

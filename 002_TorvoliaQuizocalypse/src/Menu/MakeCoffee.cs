@@ -268,13 +268,11 @@ namespace Torvolia.Quizocalypse.Menu
 
         /// <summary>
         /// Timeline in seconds: 0–0.3 shows the button pressed, up to 0.7 brings the cup in, up to
-        /// 1.5 pours, up to 1.8 shows smoke, and up to 2.3 stops the stream and ends brewing.
+        /// 1.5 pours, up to 1.8 shows smoke, and after that stops the stream and ends brewing.
         /// </summary>
         public void HandleMakeCoffee()
         {
             _CoffeModeTime += Convert.ToSingle(Quizocalypse.Instance.CurrentTime.ElapsedGameTime.TotalSeconds);
-            // A frame that skips past 2.3 s leaves brewing mode stuck on, because no branch
-            // matches later times.
             if (_CoffeModeTime < 0.3f)
             {
                 _BreakHere.Enabled = false;
@@ -301,7 +299,7 @@ namespace Torvolia.Quizocalypse.Menu
                 _Smoke.Enabled = true;
                 return;
             }
-            else if (_CoffeModeTime < 2.3f)
+            else
             {
 
                 _CoffeeStream.Enabled = false;
