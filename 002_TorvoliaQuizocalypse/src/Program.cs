@@ -4,12 +4,10 @@ namespace Torvolia.Quizocalypse
     {
         static void Main(string[] args)
         {
-#if !XBOX && !XBOX360
             using (Quizocalypse game = new Quizocalypse())
             {
                 game.Run();
             }
-#endif
         }
     }
 }

@@ -50,6 +50,16 @@ namespace Torvolia.Quizocalypse.Gameplay
             // Picks up a profile that is already signed in. The static event handlers added here
             // are never removed, so the instance stays referenced.
             _Gamer = Gamer.SignedInGamers[index];
+            if (_Gamer != null)
+            {
+                try
+                {
+                    _Profile = _Gamer.GetProfile();
+                }
+                catch (Exception)
+                {
+                }
+            }
             SignedInGamer.SignedIn += new EventHandler<SignedInEventArgs>(SignedInGamer_SignedIn);
             SignedInGamer.SignedOut += new EventHandler<SignedOutEventArgs>(SignedInGamer_SignedOut);
         }
@@ -59,6 +69,7 @@ namespace Torvolia.Quizocalypse.Gameplay
             if(e.Gamer.PlayerIndex == _Index)
             {
                 _Gamer = e.Gamer;
+                _Profile = null;
                 try
                 {
                     // Failure to load the profile is ignored; Image then falls back to the base

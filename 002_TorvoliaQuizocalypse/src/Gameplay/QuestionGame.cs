@@ -465,9 +465,10 @@ namespace Torvolia.Quizocalypse.Gameplay
                 }
 
 
-                // Leaving mid-game counts the player as answered so a round in progress does not
-                // wait for them; in the intro the slot is reopened instead.
-                _AnswersMissing--;
+                // Leaving mid-game counts a player who has not answered yet as answered, so a round
+                // in progress does not wait for them; in the intro the slot is reopened instead.
+                if (p.Answer == 0)
+                    _AnswersMissing--;
                 _Party[p.Pos].Enabled = false;
             }
             else
