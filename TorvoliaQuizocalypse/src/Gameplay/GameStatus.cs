@@ -1,11 +1,6 @@
 namespace Torvolia.Quizocalypse.Gameplay
 {
     /// <summary>
-    /// Callback that takes one gamepad player.
-    /// </summary>
-    public delegate void GamePadPlayerDelegate(GamePadPlayer player);
-
-    /// <summary>
     /// Phases of a quiz round; the listed order follows the flow of play.
     /// </summary>
     public enum GameStatus
