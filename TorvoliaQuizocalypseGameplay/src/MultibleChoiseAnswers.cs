@@ -111,7 +111,7 @@ namespace Torvolia.Quizocalypse.Gameplay
         /// </summary>
         private float CalcAnswerTime(string Text)
         {
-            float length = Convert.ToSingle(Text.Length);
+            float length = Text.Length;
             if (length > 200)
             {
                 length = 200;

@@ -62,7 +62,7 @@ namespace Torvolia.Quizocalypse.Gameplay
             // 5 seconds plus up to 5.5 more, linear in length and capped at 200 characters. For
             // example, 100 characters gives 5 + 2.75 = 7.75. Only a multiple-choice question has
             // answer times to refresh; a null QuestionText, or a null answer text there, throws.
-            float length = Convert.ToSingle(QuestionText.Length);
+            float length = QuestionText.Length;
             if (length > 200)
             {
                 length = 200;

@@ -89,7 +89,7 @@ namespace Torvolia.Quizocalypse.Animation
                 return;
             // Adds the elapsed fraction: 16 ms of a 1 s animation adds about 0.016. A LenghtInTick
             // of zero divides by zero.
-            _CurrentTime += Convert.ToSingle(time.ElapsedGameTime.Ticks) / Convert.ToSingle(LenghtInTick);
+            _CurrentTime += Convert.ToSingle(time.ElapsedGameTime.Ticks) / LenghtInTick;
 
 
             if (_CurrentTime > 1.0f)

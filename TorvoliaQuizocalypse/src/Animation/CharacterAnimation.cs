@@ -410,7 +410,7 @@ namespace Torvolia.Quizocalypse.Animation
         {
             var seq = new Sequence();
             seq.Name = AnimName;
-            seq.LenghtInSec = Convert.ToSingle(Count) * TimePerFrame;
+            seq.LenghtInSec = Count * TimePerFrame;
             seq.Character = _Character;
             Frame CurrentFrame = null;
             for (int i = 0; i < Count; i++)

@@ -24,7 +24,7 @@ namespace Torvolia.Quizocalypse.Gameplay
                 Sprite ss = new Sprite("Textures/Quiz/GoreStamp");
                 ss.LocalPivot = new Vector2(256);
                 // Each stamp draws one hundredth above the previous one, from 0 to 0.99.
-                ss.DrawOrder = Convert.ToSingle(i) * 0.01f;
+                ss.DrawOrder = i * 0.01f;
 
                 GoreStampAnim ani = new GoreStampAnim();
                 ani.Element = ss;
@@ -43,11 +43,11 @@ namespace Torvolia.Quizocalypse.Gameplay
                 // Positions run from -300 up to 1579 horizontally and -300 up to 1019 vertically,
                 // so stamps can hang over the edges.
                 a.Element.LocalPosition = new Vector2(
-                    Convert.ToSingle(r.Next(0, 1880) - 300),
-                    Convert.ToSingle(r.Next(0, 1320) - 300));
+                    r.Next(0, 1880) - 300,
+                    r.Next(0, 1320) - 300);
 
                 // Final scale 0.7 to 1.2 in steps of 0.1.
-                a.FinalScale = Convert.ToSingle(r.Next(7, 13)) * 0.1f;
+                a.FinalScale = r.Next(7, 13) * 0.1f;
 
                 a.Play();
             }
@@ -85,9 +85,7 @@ namespace Torvolia.Quizocalypse.Gameplay
                 alpha = 1;
             }
 
-            float b = 255 * alpha;
-
-            Element.LocalAlpha = Convert.ToByte(b);
+            Element.LocalAlpha = Convert.ToByte(255 * alpha);
             
             // Scale follows alpha, so stamps grow in and shrink out with their fade.
             Element.LocalScale = new Vector2(alpha) * FinalScale;

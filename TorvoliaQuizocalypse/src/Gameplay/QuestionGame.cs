@@ -1550,11 +1550,11 @@ namespace Torvolia.Quizocalypse.Gameplay
         private float CalcScore(float Time)
         {
             float score;
-            score = Convert.ToSingle(_ActiveQuestion.ScoreGiven);
+            score = _ActiveQuestion.ScoreGiven;
             // Score falls linearly from ScoreGiven at time 0 to 0 at TimeInSec, then is rounded.
             // Example: ScoreGiven 1000, TimeInSec 20, answer at 5 s gives 1000 - 1000/20*5 = 750.
             // Times past TimeInSec would go negative and are clamped to 0 below.
-            score = (float)Math.Round((score - (score / (float)_ActiveQuestion.TimeInSec * Time)));
+            score = (float)Math.Round((score - (score / _ActiveQuestion.TimeInSec * Time)));
             if (score < 0)
             {
                 score = 0;

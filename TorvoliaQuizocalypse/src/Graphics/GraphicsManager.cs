@@ -55,8 +55,8 @@ namespace Torvolia.Quizocalypse.Graphics
             // sprite coordinates.
             _ScreenProjectionMatrix = Matrix.CreateOrthographicOffCenter(
                         0,
-                        Convert.ToSingle(GraphicsDevice.Viewport.Width),
-                        Convert.ToSingle(GraphicsDevice.Viewport.Height),
+                        GraphicsDevice.Viewport.Width,
+                        GraphicsDevice.Viewport.Height,
                         0, 1, 1000);
 
             _VertexPositionColorDecl = new VertexDeclaration(

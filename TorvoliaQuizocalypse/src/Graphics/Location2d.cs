@@ -34,8 +34,8 @@ namespace Torvolia.Quizocalypse.Graphics
             // into Rotation.
             if (ParentWorld.Rotation != 0)
             {
-                float x = Convert.ToSingle(Math.Sin((double)(ParentWorld.Rotation)));
-                float y = Convert.ToSingle(Math.Cos((double)(ParentWorld.Rotation)));
+                float x = Convert.ToSingle(Math.Sin(ParentWorld.Rotation));
+                float y = Convert.ToSingle(Math.Cos(ParentWorld.Rotation));
                 float X = this.Position.X;
 
                 this.Position.X = this.Position.X * y - this.Position.Y * x;
@@ -53,9 +53,9 @@ namespace Torvolia.Quizocalypse.Graphics
             }
             else
             {
-                this.Color.R = Local.Color.R; ;
-                this.Color.G = Local.Color.G; ;
-                this.Color.B = Local.Color.B; ;
+                this.Color.R = Local.Color.R;
+                this.Color.G = Local.Color.G;
+                this.Color.B = Local.Color.B;
 
                 // Parent transparency is subtracted from the child's alpha, then clamped to
                 // 0..255. Example: child 200, parent 155 gives 200-100 = 100.

@@ -85,7 +85,7 @@ namespace Torvolia.Quizocalypse.Menu
                     case ItemState.Hover:
                         {
                             // Hover tints the normal sprite red; the hover sprite stays disabled.
-                            _Normal.LocalColor = new Color((byte)255, (byte)80, (byte)80, (byte)255);
+                            _Normal.LocalColor = new Color(255, 80, 80, 255);
                             break;
                         }
                 }
