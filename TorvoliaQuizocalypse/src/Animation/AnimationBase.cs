@@ -21,11 +21,11 @@ namespace Torvolia.Quizocalypse.Animation
             {
                 // Ticks are 100 ns, so 10,000,000 per second; for example, 0.3 s gives 3,000,000
                 // ticks.
-                return Convert.ToSingle(LenghtInTick) / 10000000.0f;
+                return Convert.ToSingle(LenghtInTick) / TimeSpan.TicksPerSecond;
             }
             set
             {
-                LenghtInTick = Convert.ToInt64(value * 10000000);
+                LenghtInTick = Convert.ToInt64(value * TimeSpan.TicksPerSecond);
             }
         }
 

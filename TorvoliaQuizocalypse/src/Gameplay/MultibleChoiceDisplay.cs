@@ -270,7 +270,7 @@ namespace Torvolia.Quizocalypse.Gameplay
             float Left = _Question.TimeInSec - TimeInMode;
             float pro = 1 - Left/_Question.TimeInSec;
             // The brain shrinks from full size towards 0.2 of it; half the time gone gives 0.6.
-            float targetScale = MathHelper.Lerp(1f, ANSWER_CHANGE_TIME, pro);
+            float targetScale = MathHelper.Lerp(1f, 0.2f, pro);
             // A cosine wobble of plus or minus 5 percent of the current scale keeps the brain
             // pulsing.
             float wAdd = (Convert.ToSingle(Math.Cos(TimeInMode * 10)) * 0.05f);
