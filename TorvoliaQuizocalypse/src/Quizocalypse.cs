@@ -75,7 +75,7 @@ namespace Torvolia.Quizocalypse
         {
             get { return _StorageManager; }
         }
-        GamerServicesComponent _GameServicesComponent;
+        GamerServicesComponent _GamerServicesComponent;
 
         /* small first high score for fun
          * 
@@ -125,8 +125,8 @@ namespace Torvolia.Quizocalypse
 
             // Gamer services are added before the other components so that the Guide is available
             // to them.
-            _GameServicesComponent = new GamerServicesComponent(this);
-            Components.Add(_GameServicesComponent);
+            _GamerServicesComponent = new GamerServicesComponent(this);
+            Components.Add(_GamerServicesComponent);
 
             _GraphicsManager = new GraphicsManager(this);
             _Input = new InputManager(this);

@@ -132,9 +132,9 @@ namespace Torvolia.Quizocalypse.Animation
                 Fr.Texture = Name;
                 _Frames.Add(Fr);
 
-                var OldMax = Start + Lenght;
-                if (LenghtInSec < OldMax)
-                    LenghtInSec = OldMax;
+                var FrameEnd = Start + Lenght;
+                if (LenghtInSec < FrameEnd)
+                    LenghtInSec = FrameEnd;
                 return Fr;
             }
 
@@ -150,9 +150,9 @@ namespace Torvolia.Quizocalypse.Animation
                 Fr.Texture = right.Texture;
                 _Frames.Add(Fr);
 
-                var OldMax = Fr.Start + Fr.Lenght;
-                if (LenghtInSec < OldMax)
-                    LenghtInSec = OldMax;
+                var FrameEnd = Fr.Start + Fr.Lenght;
+                if (LenghtInSec < FrameEnd)
+                    LenghtInSec = FrameEnd;
                 return Fr;
             }
 

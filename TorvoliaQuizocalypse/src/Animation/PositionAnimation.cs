@@ -77,8 +77,8 @@ namespace Torvolia.Quizocalypse.Animation
             base.Animate(time);
 
             // Progress 0 puts the element at From, progress 1 at To.
-            Vector2 weg = From - To;
-            Vector2 add = weg * AnimationCurve.Evaluate(CurrentTime);
+            Vector2 distance = From - To;
+            Vector2 add = distance * AnimationCurve.Evaluate(CurrentTime);
             Element.LocalPosition = From - add;
         }
 

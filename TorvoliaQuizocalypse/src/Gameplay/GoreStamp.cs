@@ -21,17 +21,17 @@ namespace Torvolia.Quizocalypse.Gameplay
         {
             for (int i = 0; i < 100; i++)
             {
-                Sprite ss = new Sprite("Textures/Quiz/GoreStamp");
-                ss.LocalPivot = new Vector2(256);
+                Sprite stamp = new Sprite("Textures/Quiz/GoreStamp");
+                stamp.LocalPivot = new Vector2(256);
                 // Each stamp draws one hundredth above the previous one, from 0 to 0.99.
-                ss.DrawOrder = i * 0.01f;
+                stamp.DrawOrder = i * 0.01f;
 
                 GoreStampAnim ani = new GoreStampAnim();
-                ani.Element = ss;
+                ani.Element = stamp;
                 ani.LenghtInSec = 1f;
                 ani.FinalScale = 3f;
 
-                Add(ss);
+                Add(stamp);
                 _Anims.Add(ani);
             }
         }

@@ -268,13 +268,13 @@ namespace Torvolia.Quizocalypse.Gameplay
 
             // Fraction of answer time used, from 0 at the start to 1 at the end.
             float Left = _Question.TimeInSec - TimeInMode;
-            float pro = 1 - Left/_Question.TimeInSec;
+            float progress = 1 - Left/_Question.TimeInSec;
             // The brain shrinks from full size towards 0.2 of it; half the time gone gives 0.6.
-            float targetScale = MathHelper.Lerp(1f, 0.2f, pro);
+            float targetScale = MathHelper.Lerp(1f, 0.2f, progress);
             // A cosine wobble of plus or minus 5 percent of the current scale keeps the brain
             // pulsing.
-            float wAdd = (Convert.ToSingle(Math.Cos(TimeInMode * 10)) * 0.05f);
-            targetScale += wAdd * targetScale;
+            float wobble = (Convert.ToSingle(Math.Cos(TimeInMode * 10)) * 0.05f);
+            targetScale += wobble * targetScale;
             _AnswerBrain.LocalScale = Vector2.One * targetScale;
         }
     }

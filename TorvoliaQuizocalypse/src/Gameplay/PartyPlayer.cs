@@ -493,7 +493,7 @@ namespace Torvolia.Quizocalypse.Gameplay
                 _ZombieId = value;
 
                 // Remember where the old zombie hung so the new one takes its place in the tree.
-                var desimatedParent = _Zombie.Parent;
+                var zombieParent = _Zombie.Parent;
 
 
                 switch (_ZombieId)
@@ -528,13 +528,13 @@ namespace Torvolia.Quizocalypse.Gameplay
                         break;
                 }
 
-                if (desimatedParent == null)
+                if (zombieParent == null)
                 {
-                    desimatedParent = this;
+                    zombieParent = this;
                 }
                 else
                 {
-                    desimatedParent.Remove(_Zombie);
+                    zombieParent.Remove(_Zombie);
                 }
 
                 // The character is shared by colour, so pull it from any other seat that holds it;
@@ -546,7 +546,7 @@ namespace Torvolia.Quizocalypse.Gameplay
                 _Zombie = _Char.Character;
                 // Puts the zombie behind console, brain and shadow.
                 _Zombie.DrawOrder = .1f;
-                desimatedParent.Add(_Zombie);
+                zombieParent.Add(_Zombie);
                 // Restarts idle on the shared animation, so it also resets any seat still using
                 // it.
                 _Char.Play("idle");

@@ -44,10 +44,10 @@ namespace Torvolia.Quizocalypse.Gameplay
         {
             // Lazy iteration skips null slots; every slot is filled in the constructor, so all
             // four pads are yielded.
-            foreach (GamePadPlayer i in _GamePadPlayers)
+            foreach (GamePadPlayer player in _GamePadPlayers)
             {
-                if (i != null)
-                    yield return i;
+                if (player != null)
+                    yield return player;
             }
         }
     }

@@ -171,9 +171,9 @@ namespace Torvolia.Quizocalypse.Graphics
            
         }
 
-        public void DrawRectangle(Rectangle red, bool Fill)
+        public void DrawRectangle(Rectangle rec, bool Fill)
         {
-            DrawRectangle(red, Color.Black, Fill);
+            DrawRectangle(rec, Color.Black, Fill);
         }
         
         public void DrawRectangle(Rectangle rec, Color color, bool Fill)

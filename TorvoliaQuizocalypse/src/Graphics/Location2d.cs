@@ -34,12 +34,12 @@ namespace Torvolia.Quizocalypse.Graphics
             // into Rotation.
             if (ParentWorld.Rotation != 0)
             {
-                float x = Convert.ToSingle(Math.Sin(ParentWorld.Rotation));
-                float y = Convert.ToSingle(Math.Cos(ParentWorld.Rotation));
-                float X = this.Position.X;
+                float sin = Convert.ToSingle(Math.Sin(ParentWorld.Rotation));
+                float cos = Convert.ToSingle(Math.Cos(ParentWorld.Rotation));
+                float oldX = this.Position.X;
 
-                this.Position.X = this.Position.X * y - this.Position.Y * x;
-                this.Position.Y = this.Position.Y * y + X * x;
+                this.Position.X = this.Position.X * cos - this.Position.Y * sin;
+                this.Position.Y = this.Position.Y * cos + oldX * sin;
                 // v-.x = v.x * cos(x)-v.y*sin(x);
                 // v-.y = v.y * cos(x) +v.x *sin(x);       
             }

@@ -153,38 +153,38 @@ namespace Torvolia.Quizocalypse.Gui
             if (Guide.IsTrialMode)
                 return;
 
-            int num = 0;
+            int row = 0;
             foreach (Score s in Scores)
             {
-                if (_Names.Count < (num + 1))
+                if (_Names.Count < (row + 1))
                 {
-                    Lable l = new Lable();
-                    Lable l2 = new Lable();
+                    Lable nameLabel = new Lable();
+                    Lable scoreLabel = new Lable();
 
-                    l.LocalColor = Microsoft.Xna.Framework.Graphics.Color.White;
-                    l.Font = "Fonts/QuestionBig";
-                    l.DrawOrder = 0.1f;
-                    l.LocalPosition = new Microsoft.Xna.Framework.Vector2(350, 103)
-                            + new Microsoft.Xna.Framework.Vector2(0, 54) * num;
+                    nameLabel.LocalColor = Microsoft.Xna.Framework.Graphics.Color.White;
+                    nameLabel.Font = "Fonts/QuestionBig";
+                    nameLabel.DrawOrder = 0.1f;
+                    nameLabel.LocalPosition = new Microsoft.Xna.Framework.Vector2(350, 103)
+                            + new Microsoft.Xna.Framework.Vector2(0, 54) * row;
 
 
-                    l2.LocalColor = Microsoft.Xna.Framework.Graphics.Color.White;
-                    l2.Font = "Fonts/QuestionBig";
-                    l2.DrawOrder = 0.1f;
-                    l2.LocalPosition = new Microsoft.Xna.Framework.Vector2(800, 103)
-                            + new Microsoft.Xna.Framework.Vector2(0, 54) * num;
+                    scoreLabel.LocalColor = Microsoft.Xna.Framework.Graphics.Color.White;
+                    scoreLabel.Font = "Fonts/QuestionBig";
+                    scoreLabel.DrawOrder = 0.1f;
+                    scoreLabel.LocalPosition = new Microsoft.Xna.Framework.Vector2(800, 103)
+                            + new Microsoft.Xna.Framework.Vector2(0, 54) * row;
 
-                    _Names.Add(l);
-                    _Scores.Add(l2);
+                    _Names.Add(nameLabel);
+                    _Scores.Add(scoreLabel);
 
-                    Root.Add(l);
-                    Root.Add(l2);
+                    Root.Add(nameLabel);
+                    Root.Add(scoreLabel);
                 }
 
-                _Names[num].Text = s.Name.ToString();
-                _Scores[num].Text = s.Points.ToString();
+                _Names[row].Text = s.Name.ToString();
+                _Scores[row].Text = s.Points.ToString();
 
-                num++;
+                row++;
             }
         }
 
@@ -252,20 +252,20 @@ namespace Torvolia.Quizocalypse.Gui
             Sort();
             try
             {
-                string FilaName = this.FileName;
-                if (FilaName == "")
+                string FileName = this.FileName;
+                if (FileName == "")
                     return;
                 if (IsLoaded == false)
                 {
                     Load();
                 }
                 
-                if (System.IO.File.Exists(FilaName) == false)
-                    System.IO.File.Delete(FilaName);          
+                if (System.IO.File.Exists(FileName) == false)
+                    System.IO.File.Delete(FileName);          
           
                 
                 using (System.Xml.XmlTextWriter writer =
-                        new System.Xml.XmlTextWriter(FilaName, System.Text.Encoding.UTF8))
+                        new System.Xml.XmlTextWriter(FileName, System.Text.Encoding.UTF8))
                 {
                     writer.WriteStartElement("higscore");
                     foreach (Score sc in Scores)

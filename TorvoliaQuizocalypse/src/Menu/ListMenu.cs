@@ -122,17 +122,17 @@ namespace Torvolia.Quizocalypse.Menu
         /// <param name="Text"></param>
         public ListMenuItem Add(string Text)
         {
-            ListMenuItem temp = new ListMenuItem(this);
+            ListMenuItem item = new ListMenuItem(this);
             // The label is not drawn as text; it selects a button texture, so "Start" loads
             // "Textures/Gui/ButtonMenuStart".
-            temp.Texture = "Textures/Gui/ButtonMenu" + Text;
-            _Items.Add(temp);
+            item.Texture = "Textures/Gui/ButtonMenu" + Text;
+            _Items.Add(item);
             // Items stack 40 px apart starting at one spacing: the first at y=40, the second at
             // y=80.
-            temp.LocalPosition += _Items.Count * ItemSpacing;
+            item.LocalPosition += _Items.Count * ItemSpacing;
             if (_Items.Count == 1 && SelectedIndex == 0)
-                temp.State = ListMenuItem.ItemState.Hover;
-            return temp;
+                item.State = ListMenuItem.ItemState.Hover;
+            return item;
         }
         /// <summary>
         /// proccesing input at update cycle and repsond to input from user

@@ -60,8 +60,8 @@ namespace Torvolia.Quizocalypse.Plugin
         /// </summary>
         private void UnloadAllPlugins()
         {
-            foreach (IPlugin i in _LoadedPlugins)
-                i.Unload();
+            foreach (IPlugin plugin in _LoadedPlugins)
+                plugin.Unload();
             _LoadedPlugins.Clear();
         }
     }

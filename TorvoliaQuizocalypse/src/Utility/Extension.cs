@@ -56,12 +56,12 @@ namespace Torvolia.Quizocalypse.Utility
         /// <summary>
         /// Gets the source rectangle.
         /// </summary>
-        /// <param name="entity">the current texture</param>
+        /// <param name="texture">the current texture</param>
         /// <returns>The source <code>Rectangle</code></returns>
-        public static Rectangle GetSourceRectangle(this Texture2D entity)
+        public static Rectangle GetSourceRectangle(this Texture2D texture)
         {
             // Covers the whole texture starting at its top-left corner.
-            return new Rectangle(0, 0, entity.Width, entity.Height);
+            return new Rectangle(0, 0, texture.Width, texture.Height);
         }
         /// <summary>
         /// Gets the size of the texture
