@@ -39,7 +39,6 @@ namespace Torvolia.Quizocalypse.Menu
         public Credits()
         {
             Add(_BackGround);
-            Add(_BackGround);
             Add(_Back);
             Add(_BackButton);
             _Back.LocalPosition = new Vector2(600, 500);

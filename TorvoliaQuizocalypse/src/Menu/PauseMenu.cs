@@ -57,7 +57,6 @@ namespace Torvolia.Quizocalypse.Menu
             Quizocalypse.Instance.GraphicsManager.Root.Add(_MenuContainer);
 
             _MenuContainer.Add(_BackGround);
-            _MenuContainer.Add(_BackGround);
             _MenuContainer.Enabled = Enabled;
             _MenuContainer.DrawOrder = 1f;
 
